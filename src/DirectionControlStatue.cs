@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class DirectionControlStatue : PersistentObject
+{
+    public DirectionControlStatue(int x, int y, Quaternion rotation)
+    {
+        this.x = x;
+        this.y = y;
+        this.rotation = rotation;
+    }
+
+    public override GameObject GetGameObject()
+    {
+        return (GameObject)Resources.Load("HorusStatue");
+    }
+}

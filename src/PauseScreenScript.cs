@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class PauseScreenScript : MonoBehaviour
+{
+  public void ClickedContinueButton()
+  {
+    // PauseGame is used to resume, so it switches the paused state rather than only pausing.
+    GameObject.Find("GameManager").GetComponent<GameManagerScript>().PauseGame();
+  }
+
+  public void ClickedMainMenuButton()
+  {
+    // The time scale is set back to 1 first, so a paused game does not carry a frozen clock into
+    // the title scene.
+    Time.timeScale = 1f;
+    SceneManager.LoadScene("TitleScreen");
+  }
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Pillar : PersistentObject
+{
+    public Pillar(int x, int y, Quaternion rotation)
+    {
+        this.x = x;
+        this.y = y;
+        this.rotation = rotation;
+    }
+    public override GameObject GetGameObject()
+    {
+        return (GameObject)Resources.Load("Pillar");
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// speed is in degrees per frame, so the spin rate depends on frame rate.
+/// </summary>
+public class RotatingRings : MonoBehaviour
+{
+    //Rotation Values
+    public bool clockwise;
+    public float speed;
+
+    // Update is called once per frame
+    void Update()
+    {
+        //Rotation
+        if(clockwise)
+        {
+            // Vector3.back flips the rotation axis, which turns the other way at the same speed.
+            transform.Rotate(Vector3.forward * speed);
+        }
+        else
+        {
+            transform.Rotate(Vector3.back * speed);
+        }
+    }
+}
