@@ -60,8 +60,9 @@ public class FileHandler
                 LevelData data = new LevelData();                
                 data.LevelText = textFile.text;
 
-                // if a data file exists for the level, read it in.
-                string fileName = textFile.name;
+                // if a data file exists for the level, read it in; it is saved under the level's
+                // file name, which keeps the .txt that the text asset's name leaves out.
+                string fileName = textFile.name + ".txt";
                 string userDataPath = Path.Combine(levelDataPath, stages[i].dirName);
                 userDataPath = Path.Combine(userDataPath, fileName);
                 if (File.Exists(userDataPath))

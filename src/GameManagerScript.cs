@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Builds the grid for the picked level, routes single touch input to interactable objects and
-/// handles level end for each mode.
+/// Builds the grid for the picked level, routes single touch or held mouse input to interactable
+/// objects and handles level end for each mode.
 /// </summary>
 public class GameManagerScript : MonoBehaviour
 {
@@ -201,9 +201,9 @@ public class GameManagerScript : MonoBehaviour
                 }
                 else
                 {
-                    // The integer Random.Range excludes 3, so the index is 0 to 2 and the 360
-                    // entry of tileRotations is never chosen.
-                    int rotationChosen = Random.Range(0, 3);
+                    // The integer Random.Range excludes its maximum, so any of the four rotations
+                    // can be chosen.
+                    int rotationChosen = Random.Range(0, tileRotations.Length);
                     Instantiate(LevelFactory.GetTile(), positions[x, y], Quaternion.Euler(new Vector3(0, 0, tileRotations[rotationChosen])));
                 }
             }
@@ -313,6 +313,22 @@ public class GameManagerScript : MonoBehaviour
                 {
                     lastInteracted.Interact(direction);
                 }
+            }
+        }
+        // On desktop a held left mouse button turns what is under the cursor as a held touch does,
+        // and a held right button turns it the other way.
+        else if (Input.GetMouseButton(0) || Input.GetMouseButton(1))
+        {
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            IInteractable iInteractable = hit.collider == null ? null : hit.transform.root.gameObject.GetComponent<IInteractable>();
+            if (lastInteracted != iInteractable)
+            {
+                StopInteraction();
+                lastInteracted = iInteractable;
+            }
+            if (lastInteracted != null)
+            {
+                lastInteracted.Interact(Input.GetMouseButton(0) ? direction : -direction);
             }
         }
         else

@@ -168,11 +168,10 @@ public class LevelCreatorManager : MonoBehaviour
                 currentStartPoint = null;
             }
 
-            // Start and end points keep their selector active, so that cell stays clickable and
-            // can be stacked on.
             StartPoint start = new StartPoint(x, y, newObj.transform.rotation);
             level.AddObject(start);
             levelGameObjects.Add(newObj);
+            selectors[x, y].SetActive(false);
             currentStartPoint = newObj;
         } else if (selected == endPoint)
         {
@@ -184,6 +183,7 @@ public class LevelCreatorManager : MonoBehaviour
             EndPoint end = new EndPoint(x, y, newObj.transform.rotation);
             level.AddObject(end);
             levelGameObjects.Add(newObj);
+            selectors[x, y].SetActive(false);
             currentEndPoint = newObj;
         } else if (selected == sarcophagus)
         {

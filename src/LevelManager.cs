@@ -137,7 +137,7 @@ public class LevelManager : MonoBehaviour
     public Level PickRandomLevel()
     {
         // If there are user levels, we also pick them for timed mode.
-        int i = userLevels.Count > 5 ? (stages.Count) : stages.Count-1;
+        int i = userLevels.Count > 0 ? (stages.Count) : stages.Count-1;
         // The integer overload of Random.Range excludes the max, hence i + 1: with 4 stages and 6
         // user levels the result is 0 to 4, with 4 meaning user levels.
         int stageChosen = Random.Range(0, i + 1);

@@ -59,6 +59,7 @@ public class LevelSelectionUI : MonoBehaviour
             nextButton.SetActive(true);
         }
 
+        GameObject.Find("AudioManager").GetComponent<LevelManager>().ChangeLevel(nextLevel.name);
         levelText.text = nextLevel.name;
         levelReward.GetComponent<Image>().sprite = rewards[nextLevel.TrophiesAwarded];
     }
@@ -88,6 +89,7 @@ public class LevelSelectionUI : MonoBehaviour
             nextButton.SetActive(true);
         }
 
+        GameObject.Find("AudioManager").GetComponent<LevelManager>().ChangeLevel(previousLevel.name);
         levelText.text = previousLevel.name;
         levelReward.GetComponent<Image>().sprite = rewards[previousLevel.TrophiesAwarded];
     }
@@ -99,9 +101,9 @@ public class LevelSelectionUI : MonoBehaviour
 
     public void ClickedPlayButton()
     {
-        // The LevelPicked object must persist into GameScene to carry the level name.
-        GameObject.Find("LevelPicked").GetComponent<LevelPickedScript>().pickedLevel = levelText.text;
-        DontDestroyOnLoad(GameObject.Find("LevelPicked"));
+        // The persistent ModeManager carries the level name and the mode into GameScene.
+        GameObject.Find("ModeManager").GetComponent<LevelPickedScript>().SetPickedLevel(levelText.text);
+        GameObject.Find("ModeManager").GetComponent<ModeSelectionScript>().SetModeLevel();
         SceneManager.LoadScene("GameScene");
     }
 }

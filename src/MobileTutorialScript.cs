@@ -18,9 +18,8 @@ public class MobileTutorialScript : MonoBehaviour
 
     IEnumerator StartDelay(float delay)
     {
-        // Waits a fixed 2 seconds whatever delay is passed in, which lets the game scene's
-        // managers get set up first.
-        yield return new WaitForSeconds(2.0f);
+        // Waits the given delay, which lets the game scene's managers get set up first.
+        yield return new WaitForSeconds(delay);
         gms = GameObject.Find("GameManager").GetComponent<GameManagerScript>();
         mms = GameObject.Find("ModeManager").GetComponent<ModeSelectionScript>();
         if (Application.isMobilePlatform)

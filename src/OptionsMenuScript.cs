@@ -30,8 +30,9 @@ public class OptionsMenuScript : MonoBehaviour
         resoPossibles.Add(string.Format("{0}x{1}", reso.width, reso.height));
       }
       List<string> resos = resoPossibles.Distinct().ToList();
-      // AddOptions appends to the list, so every time the panel is enabled the entries are added
-      // again.
+      // AddOptions appends to the list, so the old entries are cleared first and each size is
+      // listed once however often the panel is enabled.
+      resoDropdown.ClearOptions();
       resoDropdown.AddOptions(resos);
       if (PlayerPrefs.HasKey("ScreenResolution"))
       {

@@ -14,6 +14,9 @@ public class PauseScreenScript : MonoBehaviour
     // The time scale is set back to 1 first, so a paused game does not carry a frozen clock into
     // the title scene.
     Time.timeScale = 1f;
+    // The current stage is cleared, as the stage selection's back button does, so that a user level
+    // picked later is not looked for in this stage only.
+    GameObject.Find("AudioManager").GetComponent<LevelManager>().currentStage = null;
     SceneManager.LoadScene("TitleScreen");
   }
 

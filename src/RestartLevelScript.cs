@@ -9,9 +9,8 @@ public class RestartLevelScript : MonoBehaviour
 
 public void ClickedRestartButton()
   {
-    // Keeps the picked-level object alive across the reload, so the restarted scene plays the same
-    // level.
-    DontDestroyOnLoad(GameObject.Find("LevelPicked"));
+    // The persistent ModeManager keeps the picked level across the reload, so the restarted scene
+    // plays the same level.
     SceneManager.LoadScene("GameScene");
   }
 }

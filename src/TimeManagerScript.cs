@@ -32,8 +32,8 @@ public class TimeManagerScript : MonoBehaviour
 
     public void AddExtraTime(float time)
     {
-        // Adding time with 2 s or less left triggers the close-call stat.
-        if (remainingTime <= 2)
+        // Adding time with less than one second left triggers the close-call stat.
+        if (remainingTime < 1)
         {
             GameObject.Find("SteamManager").GetComponent<StatsAndAchievements>().LessThanOneSecondTimedMode();
         }
