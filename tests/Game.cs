@@ -1,0 +1,93 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Vectrosity;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>One start of the game through the Player, with a fresh persistent data folder unless
+/// a test hands it the folder of an earlier start.</summary>
+public sealed class Game
+{
+    readonly StringWriter output = new StringWriter();
+    public readonly Player Player;
+    public readonly string DataPath;
+
+    public Game(bool mobile = false, bool editor = false, string dataPath = null)
+    {
+        DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
+        Application.persistentDataPath = DataPath;
+        Player = new Player(mobile, editor, output);
+    }
+
+    /// <summary>Runs the commands and gives what they printed.</summary>
+    public string Do(params string[] commands)
+    {
+        int start = output.GetStringBuilder().Length;
+        foreach (string command in commands) Player.Run(command);
+        return output.ToString().Substring(start);
+    }
+
+    public static GameObject Find(string name) => GameObject.Find(name);
+
+    public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    /// <summary>The world point at the centre of grid cell x, y.</summary>
+    public static string Cell(int x, int y) => At(new Vector2(-8.275f + 1.5f * x, 4.5f - 1.5f * y));
+
+    public static string At(Vector2 p) => string.Format(CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
+
+    public static MirrorReflectionScript Beam => GameObject.FindGameObjectWithTag("Begin").GetComponent<MirrorReflectionScript>();
+
+    /// <summary>The drawn beam's corner points: the emitter, then each point where it met something.</summary>
+    public static Vector3[] BeamPoints => VectorLine.Lines.Last(l => l.name == "Line").points3.Where((p, i) => i == 0 || i % 2 == 1).ToArray();
+
+    /// <summary>Holds the mouse on a statue a few frames at a time until done() holds.</summary>
+    public bool TurnUntil(string at, Func<bool> done, int framesPerHold = 2)
+    {
+        for (int i = 0; i < 500 && !done(); i++) Do($"hold {at} {framesPerHold}");
+        return done();
+    }
+
+    /// <summary>Turns the emitter, then each mirror in turn, until the beam runs from statue to
+    /// statue to the end, as a player would.</summary>
+    public void Solve(params (int x, int y)[] mirrors)
+    {
+        GameObject start = GameObject.FindGameObjectWithTag("Begin");
+        PositionScript position = start.GetComponent<PositionScript>();
+        position.GetPosition(out int sx, out int sy);
+        string turning = Cell(sx, sy);
+        for (int i = 0; i < mirrors.Length; i++)
+        {
+            int k = i + 1;
+            Vector2 target = Parse(Cell(mirrors[i].x, mirrors[i].y));
+            Assert.True(TurnUntil(turning, () => BeamPoints.Length > k && Aims(BeamPoints[k - 1], BeamPoints[k], target)), "the beam never pointed at mirror " + k);
+            turning = Cell(mirrors[i].x, mirrors[i].y);
+        }
+        Assert.True(TurnUntil(turning, () => Beam.CanFinishLevel()), "the beam never reached the end");
+    }
+
+    /// <summary>Whether the ray from a through b passes within 0.3 of target, ahead of a.</summary>
+    static bool Aims(Vector2 a, Vector2 b, Vector2 target)
+    {
+        Vector2 dir = (b - a).normalized, toTarget = target - a;
+        float along = Vector2.Dot(toTarget, dir);
+        return along > 0 && (toTarget - dir * along).magnitude < 0.3f;
+    }
+
+    static Vector2 Parse(string at)
+    {
+        string[] xy = at.Split(' ');
+        return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>From the title: adventure, a stage, the entry-th level's play button.</summary>
+    public string PlayStageLevel(string stage, int entry)
+        => Do("scene TitleScreen", "press Adventure", "press " + stage, "press PlayButton " + entry);
+
+    /// <summary>Clicks the door and waits for it to rise and the completion screen to settle.</summary>
+    public string OpenDoor() => Do("click 9.35 0", "wait 6");
+}
