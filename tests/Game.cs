@@ -88,6 +88,16 @@ public sealed class Game
     public string PlayStageLevel(string stage, int entry)
         => Do("scene TitleScreen", "press Adventure", "press " + stage, "press PlayButton " + entry);
 
+    /// <summary>In the level creator: names a new level and places each (button, cell), then
+    /// closes the panel so that the level is checked.</summary>
+    public string Create(string name, params (string button, int x, int y)[] objects)
+    {
+        string said = Do("scene TitleScreen", "press LevelCreator", "type NameText " + name, "press NameButton");
+        foreach ((string button, int x, int y) in objects)
+            said += Do("press " + button, "press PanelToggle", $"click {Cell(x, y)}", "press PanelToggle");
+        return said;
+    }
+
     /// <summary>Clicks the door and waits for it to rise and the completion screen to settle.</summary>
     public string OpenDoor() => Do("click 9.35 0", "wait 6");
 }
