@@ -86,9 +86,9 @@ public sealed class Player
     {
         for (int i = 0; i < n && !Host.QuitRequested; i++)
         {
-            string scene = SceneManager.GetActiveScene().name;
+            int loads = Host.SceneLoads;
             Host.RunFrame();
-            if (i == n - 1 && scene != SceneManager.GetActiveScene().name) Host.RunFrame();
+            if (i == n - 1 && loads != Host.SceneLoads) Host.RunFrame();
         }
     }
 
