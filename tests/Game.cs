@@ -62,12 +62,17 @@ public sealed class Game
         string turning = Cell(sx, sy);
         for (int i = 0; i < mirrors.Length; i++)
         {
-            int k = i + 1;
-            Vector2 target = Parse(Cell(mirrors[i].x, mirrors[i].y));
-            Assert.True(TurnUntil(turning, () => BeamPoints.Length > k && Aims(BeamPoints[k - 1], BeamPoints[k], target)), "the beam never pointed at mirror " + k);
+            Assert.True(AimAt(turning, i + 1, mirrors[i]), "the beam never pointed at mirror " + (i + 1));
             turning = Cell(mirrors[i].x, mirrors[i].y);
         }
         Assert.True(TurnUntil(turning, () => Beam.CanFinishLevel()), "the beam never reached the end");
+    }
+
+    /// <summary>Turns the statue at turning until the beam's k-th stretch points at the cell.</summary>
+    public bool AimAt(string turning, int k, (int x, int y) cell)
+    {
+        Vector2 target = Parse(Cell(cell.x, cell.y));
+        return TurnUntil(turning, () => BeamPoints.Length > k && Aims(BeamPoints[k - 1], BeamPoints[k], target));
     }
 
     /// <summary>Whether the ray from a through b passes within 0.3 of target, ahead of a.</summary>
@@ -86,7 +91,24 @@ public sealed class Game
 
     /// <summary>From the title: adventure, a stage, the entry-th level's play button.</summary>
     public string PlayStageLevel(string stage, int entry)
-        => Do("scene TitleScreen", "press Adventure", "press " + stage, "press PlayButton " + entry);
+    {
+        Do("scene TitleScreen");
+        if (stage != "Entrance") UnlockStages();
+        return Do("press Adventure", "press " + stage, "press PlayButton " + entry);
+    }
+
+    /// <summary>Gives the last level of every stage a trophy, as finishing it would.</summary>
+    public static void UnlockStages()
+    {
+        LevelManager levels = Get<LevelManager>("AudioManager");
+        foreach (Stage stage in levels.stages)
+        {
+            levels.currentStage = stage;
+            levels.ChangeLevel(stage.levels.Last().name);
+            levels.AssignCurrentLevelReward(1);
+        }
+        levels.currentStage = null;
+    }
 
     /// <summary>In the level creator: names a new level and places each (button, cell), then
     /// closes the panel so that the level is checked.</summary>
