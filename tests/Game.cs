@@ -45,10 +45,10 @@ public sealed class Game
     /// <summary>The drawn beam's corner points: the emitter, then each point where it met something.</summary>
     public static Vector3[] BeamPoints => VectorLine.Lines.Last(l => l.name == "Line").points3.Where((p, i) => i == 0 || i % 2 == 1).ToArray();
 
-    /// <summary>Holds the mouse on a statue a few frames at a time until done() holds.</summary>
-    public bool TurnUntil(string at, Func<bool> done, int framesPerHold = 2)
+    /// <summary>Holds a mouse button on a statue a few frames at a time until done() holds.</summary>
+    public bool TurnUntil(string at, Func<bool> done, int framesPerHold = 2, int button = 0)
     {
-        for (int i = 0; i < 500 && !done(); i++) Do($"hold {at} {framesPerHold}");
+        for (int i = 0; i < 500 && !done(); i++) Do($"hold {at} {framesPerHold} {button}");
         return done();
     }
 
@@ -57,22 +57,31 @@ public sealed class Game
     public void Solve(params (int x, int y)[] mirrors)
     {
         GameObject start = GameObject.FindGameObjectWithTag("Begin");
-        PositionScript position = start.GetComponent<PositionScript>();
-        position.GetPosition(out int sx, out int sy);
+        start.GetComponent<PositionScript>().GetPosition(out int sx, out int sy);
         string turning = Cell(sx, sy);
         for (int i = 0; i < mirrors.Length; i++)
         {
             Assert.True(AimAt(turning, i + 1, mirrors[i]), "the beam never pointed at mirror " + (i + 1));
             turning = Cell(mirrors[i].x, mirrors[i].y);
         }
-        Assert.True(TurnUntil(turning, () => Beam.CanFinishLevel()), "the beam never reached the end");
+        Vector2 end = GameObject.FindGameObjectWithTag("End").transform.position;
+        Assert.True(AimAt(turning, mirrors.Length + 1, end, () => Beam.CanFinishLevel()), "the beam never reached the end");
     }
 
-    /// <summary>Turns the statue at turning until the beam's k-th stretch points at the cell.</summary>
-    public bool AimAt(string turning, int k, (int x, int y) cell)
+    public bool AimAt(string turning, int k, (int x, int y) cell) => AimAt(turning, k, Parse(Cell(cell.x, cell.y)));
+
+    /// <summary>Turns the statue at turning, the short way round, until the beam's k-th stretch
+    /// points at target (or until done).</summary>
+    public bool AimAt(string turning, int k, Vector2 target, Func<bool> done = null)
     {
-        Vector2 target = Parse(Cell(cell.x, cell.y));
-        return TurnUntil(turning, () => BeamPoints.Length > k && Aims(BeamPoints[k - 1], BeamPoints[k], target));
+        done = done ?? (() => BeamPoints.Length > k && Aims(BeamPoints[k - 1], BeamPoints[k], target));
+        int button = 0;
+        if (BeamPoints.Length > k)
+        {
+            Vector2 from = BeamPoints[k - 1], along = (Vector2)BeamPoints[k] - from, wanted = target - from;
+            button = along.x * wanted.y - along.y * wanted.x > 0 ? 1 : 0;
+        }
+        return TurnUntil(turning, done, k == 1 ? 3 : 2, button);
     }
 
     /// <summary>Whether the ray from a through b passes within 0.3 of target, ahead of a.</summary>

@@ -187,23 +187,21 @@ public class PlayTests
         Assert.Equal("TitleScreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
-    static readonly (int, int)[][][] Chains =
-    {
-        new[] { new[] { (6, 1) }, new[] { (5, 0), (5, 5) } },
-        new[] { new[] { (1, 1) } },
-        new[] { new[] { (5, 3) }, new[] { (3, 0), (3, 6) } },
-        new[] { new[] { (2, 2) } },
-        new[] { new[] { (1, 2), (8, 2) } },
-    };
-
     [Fact]
     public void Job12_TimedModeAddsBonusTimeForEachTombAndEndsWithTheCount()
     {
         Game game = new Game();
-        game.Do("scene TitleScreen", "press TimeAttack", "wait 1.5");
+        // A seed that makes the first random level stage 1's first.
+        for (int seed = 1; seed == 1 || Game.Get<GameManagerScript>("GameManager").GetCurrentLevelName() != "1" || Game.Get<GameManagerScript>("GameManager").GetCurrentStage() != 0; seed++)
+        {
+            game.Do("scene TitleScreen");
+            Random.InitState(seed);
+            game.Do("press TimeAttack");
+        }
+        game.Do("wait 1.5");
         Assert.Equal("58", Game.Get<Text>("TimeRemainingText").text);
         GameManagerScript manager = Game.Get<GameManagerScript>("GameManager");
-        game.Solve(Chains[manager.GetCurrentStage()][int.Parse(manager.GetCurrentLevelName()) - 1]);
+        game.Solve((6, 1));
         TimeManagerScript time = Game.Get<TimeManagerScript>("TimeManager");
         float left = time.GetRemainingTime();
         int reflections = Game.Beam.GetReflectionCount();
