@@ -14,7 +14,9 @@ public class PlayTests
     {
         Game game = new Game();
         game.PlayStageLevel("Entrance", 1);
-        Assert.Equal(81, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name == "Tile(Clone)"));
+        SpriteRenderer[] tiles = Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == "Tile(Clone)").ToArray();
+        Assert.Equal(81, tiles.Length);
+        Assert.Equal(new[] { 0, 90, 180, 270 }, tiles.Select(t => Mathf.RoundToInt(t.transform.eulerAngles.z)).Distinct().OrderBy(a => a));
         Assert.True(new Vector3(-6.775f, 3, 0) == GameObject.FindGameObjectWithTag("Begin").transform.position);
         Assert.Equal("0/1", Game.Get<Text>("MirrorsUsedText").text);
         GameObject mirror = GameObject.FindGameObjectWithTag("Statue");
