@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -15,6 +16,7 @@ public sealed class Game
     readonly StringWriter output = new StringWriter();
     public readonly Player Player;
     public readonly string DataPath;
+    readonly List<Vector2> lit = new List<Vector2>();
 
     public Game(bool mobile = false, bool editor = false, string dataPath = null)
     {
@@ -46,9 +48,19 @@ public sealed class Game
     public static Vector3[] BeamPoints => VectorLine.Lines.Last(l => l.name == "Line").points3.Where((p, i) => i == 0 || i % 2 == 1).ToArray();
 
     /// <summary>Holds a mouse button on a statue a few frames at a time until done() holds.</summary>
+    /// <summary>An ice trap that the beam lit is clicked, to reset it, once the beam has moved on.</summary>
     public bool TurnUntil(string at, Func<bool> done, int framesPerHold = 2, int button = 0)
     {
-        for (int i = 0; i < 500 && !done(); i++) Do($"hold {at} {framesPerHold} {button}");
+        for (int i = 0; i < 500 && !done(); i++)
+        {
+            Do($"hold {at} {framesPerHold} {button}");
+            foreach (Vector2 trap in UnityEngine.Object.FindObjectsOfType<IceTrapScript>().Select(t => (Vector2)t.transform.position))
+            {
+                bool onTrap = Vector2.Distance(BeamPoints.Last(), trap) < 0.8f;
+                if (onTrap && !lit.Contains(trap)) lit.Add(trap);
+                if (!onTrap && lit.Remove(trap)) Do($"click {At(trap)}");
+            }
+        }
         return done();
     }
 

@@ -157,4 +157,21 @@ public class RuleTests
         Assert.Equal(1, PlayerPrefs.GetInt("Achievement_LessThanOneSecondTimedMode"));
         Assert.Equal(2, time.GetTombCount());
     }
+
+    [Fact]
+    public void EveryBuiltInLevelCanBeSolvedByTurningItsStatues()
+    {
+        (string, int, (int, int)[])[] levels =
+        {
+            ("Entrance", 1, new[] { (6, 1) }), ("Entrance", 2, new[] { (5, 0), (5, 5) }), ("Gallery", 1, new[] { (1, 1) }),
+            ("Antechamber", 1, new[] { (5, 3) }), ("Antechamber", 2, new[] { (3, 0), (3, 6) }), ("Treasury", 1, new[] { (2, 2) }),
+            ("Burial Chamber", 1, new[] { (1, 2), (8, 2) }),
+        };
+        Game game = new Game();
+        foreach ((string stage, int entry, (int, int)[] mirrors) in levels)
+        {
+            game.PlayStageLevel(stage, entry);
+            game.Solve(mirrors);
+        }
+    }
 }
