@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -16,7 +15,6 @@ public sealed class Game
     readonly StringWriter output = new StringWriter();
     public readonly Player Player;
     public readonly string DataPath;
-    readonly List<Vector2> lit = new List<Vector2>();
 
     public Game(bool mobile = false, bool editor = false, string dataPath = null)
     {
@@ -48,18 +46,15 @@ public sealed class Game
     public static Vector3[] BeamPoints => VectorLine.Lines.Last(l => l.name == "Line").points3.Where((p, i) => i == 0 || i % 2 == 1).ToArray();
 
     /// <summary>Holds a mouse button on a statue a few frames at a time until done() holds.</summary>
-    /// <summary>An ice trap that the beam lit is clicked, to reset it, once the beam has moved on.</summary>
+    /// <summary>Holds a mouse button on a statue a few frames at a time until done() holds; like a
+    /// careful player it clicks (resets) each ice trap that the beam is not on, before it fires.</summary>
     public bool TurnUntil(string at, Func<bool> done, int framesPerHold = 2, int button = 0)
     {
         for (int i = 0; i < 500 && !done(); i++)
         {
             Do($"hold {at} {framesPerHold} {button}");
-            foreach (Vector2 trap in UnityEngine.Object.FindObjectsOfType<IceTrapScript>().Select(t => (Vector2)t.transform.position))
-            {
-                bool onTrap = Vector2.Distance(BeamPoints.Last(), trap) < 0.8f;
-                if (onTrap && !lit.Contains(trap)) lit.Add(trap);
-                if (!onTrap && lit.Remove(trap)) Do($"click {At(trap)}");
-            }
+            foreach (Vector2 trap in UnityEngine.Object.FindObjectsOfType<IceTrapScript>().Select(t => (Vector2)t.transform.position).ToList())
+                if (Vector2.Distance(BeamPoints.Last(), trap) > 0.8f) Do($"click {At(trap)}");
         }
         return done();
     }
@@ -77,7 +72,7 @@ public sealed class Game
             turning = Cell(mirrors[i].x, mirrors[i].y);
         }
         Vector2 end = GameObject.FindGameObjectWithTag("End").transform.position;
-        Assert.True(AimAt(turning, mirrors.Length + 1, end, () => Beam.CanFinishLevel()), "the beam never reached the end");
+        Assert.True(AimAt(turning, mirrors.Length + 1, end, () => Beam.CanFinishLevel() && BeamPoints.Length == mirrors.Length + 2), "the beam never reached the end");
     }
 
     public bool AimAt(string turning, int k, (int x, int y) cell) => AimAt(turning, k, Parse(Cell(cell.x, cell.y)));

@@ -135,7 +135,7 @@ public class RuleTests
         game.Create("Straight", ("StartPointButton", 0, 0), ("EndPointButton", 6, 0), ("RotatingMirrorButton", 0, 6));
         game.Do("press SaveButton", "press MainMenuButton", "press PlayLevels", "press PlayButton");
         Vector2 end = GameObject.FindGameObjectWithTag("End").transform.position;
-        Assert.True(game.AimAt(Game.Cell(0, 0), 1, end, () => Vector2.Distance(Game.BeamPoints.Last(), end) < 0.6f));
+        Assert.True(game.AimAt(Game.Cell(0, 0), 1, end, () => Game.BeamPoints.Length == 2 && Vector2.Distance(Game.BeamPoints.Last(), end) < 0.6f));
         game.Do("frames 1");
         Assert.Equal(0, Game.Beam.GetReflectionCount());
         Assert.False(Game.Beam.CanFinishLevel());
