@@ -411,6 +411,9 @@ public static class Scenes
         RotatingRings rings = Add<RotatingRings>(ring);
         rings.clockwise = true;
         rings.speed = 0.5f;
+        GameObject sun = Make("Sunburst");
+        Sprite(sun, "Sunburst");
+        Add<RotateScript>(sun).rotationSpeed = 0.2f;
     }
 
     static GameObject Menu(string name, TitleScreenScript title)

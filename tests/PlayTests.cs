@@ -19,6 +19,9 @@ public class PlayTests
         Assert.Equal(new[] { 0, 90, 180, 270 }, tiles.Select(t => Mathf.RoundToInt(t.transform.eulerAngles.z)).Distinct().OrderBy(a => a));
         Assert.True(new Vector3(-6.775f, 3, 0) == GameObject.FindGameObjectWithTag("Begin").transform.position);
         Assert.Equal("0/1", Game.Get<Text>("MirrorsUsedText").text);
+        float orb = Angle(Game.Find("Orb"));
+        game.Do("frames 3");
+        Assert.Equal(3f, Turned(orb, Angle(Game.Find("Orb"))), 2);
         GameObject mirror = GameObject.FindGameObjectWithTag("Statue");
         float before = Angle(mirror);
         game.Do($"hold {Game.Cell(6, 1)} 1");
@@ -166,6 +169,7 @@ public class PlayTests
         Vector3 start = scarab.transform.position;
         game.Do("wait 5");
         Assert.NotEqual(start, scarab.transform.position);
+        for (int i = 0; i < 600 && Physics2D.Raycast(scarab.transform.position, Vector2.zero).collider.gameObject != scarab; i++) game.Do("frames 1");
         string said = game.Do($"click {Game.At(scarab.transform.position)}");
         Assert.True(scarab == null);
         Assert.NotNull(Game.Find("ScarabBlood(Clone)"));
@@ -209,7 +213,7 @@ public class PlayTests
         int reflections = Game.Beam.GetReflectionCount();
         float bonus = reflections * 2 + (reflections == manager.GetMirrorCount() ? 5 : 0) + 10;
         string said = game.Do("click 9.35 0", "wait 3.1");
-        Assert.Equal(left - 3.1f + bonus, time.GetRemainingTime(), 0);
+        Assert.InRange(time.GetRemainingTime(), left - 3.2f + bonus, left - 3.1f + bonus);
         Assert.Equal(1, time.GetTombCount());
         Assert.Contains("Stat_TimedModeLevels is now 1", said);
         Assert.NotNull(Game.Find("TimedModeUI(Clone)"));

@@ -136,9 +136,10 @@ public class TitleTests
         game.Do("scene TitleScreen");
         Assert.Equal(0.75f, Game.Get<Camera>("Main Camera").rect.width, 2);
 
-        float ring = Game.Find("Ring").transform.eulerAngles.z;
+        float ring = Game.Find("Ring").transform.eulerAngles.z, sun = Game.Find("Sunburst").transform.eulerAngles.z;
         game.Do("frames 10");
         Assert.Equal(ring + 5, Game.Find("Ring").transform.eulerAngles.z, 2);
+        Assert.Equal(sun + 2, Game.Find("Sunburst").transform.eulerAngles.z, 2);
 
         AudioSource audio = Game.Get<AudioSource>("AudioManager");
         Game.Get<ButtonHoverScript>("Adventure").PlayHoverSound();
