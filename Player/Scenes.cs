@@ -543,11 +543,9 @@ public static class Scenes
         ui.lockedLevel = S("LockedLevel");
         ui.currentLevel = S("CurrentLevel");
         ui.lastLevel = S("LastLevel");
-        foreach (string slot in new[] { "PreviousLevelSprite", "CurrentLevelSprite", "NextLevelSprite" })
-            Add<Image>(Make(slot));
-        ui.previousLevelSprite = GameObject.Find("PreviousLevelSprite");
-        ui.currentLevelSprite = GameObject.Find("CurrentLevelSprite");
-        ui.nextLevelSprite = GameObject.Find("NextLevelSprite");
+        ui.previousLevelSprite = Add<Image>(Make("PreviousLevelSprite")).gameObject;
+        ui.currentLevelSprite = Add<Image>(Make("CurrentLevelSprite")).gameObject;
+        ui.nextLevelSprite = Add<Image>(Make("NextLevelSprite")).gameObject;
         ui.previousButton = Button("PreviousButton", null, ui, "ClickedPreviousLevelButtion");
         ui.nextButton = Button("NextButton", null, ui, "ClickedNextLevelButton");
         Button("PlayButton", null, ui, "ClickedPlayButton");
@@ -661,8 +659,8 @@ public static class Scenes
     static void LevelCreator()
     {
         Camera();
-        Add<LevelCreatorManager>(Make("LevelCreatorManager")).selector = prefabs["Selector"];
-        LevelCreatorManager creator = GameObject.Find("LevelCreatorManager").GetComponent<LevelCreatorManager>();
+        LevelCreatorManager creator = Add<LevelCreatorManager>(Make("LevelCreatorManager"));
+        creator.selector = prefabs["Selector"];
         Add<StatsAndAchievements>(Make("SteamManager"));
 
         GameObject uiObject = Make("LevelCreatorUI");
