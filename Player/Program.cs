@@ -42,8 +42,9 @@ public sealed class Player
     /// <summary>Runs one command; false once the game should end.</summary>
     public bool Run(string line)
     {
-        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) return true;
+        // Anything after '#' is a comment.
+        string[] words = line.Split('#')[0].Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
         string rest = string.Join(" ", words.Skip(1));
         try
         {
