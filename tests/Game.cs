@@ -36,7 +36,9 @@ public sealed class Game
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     /// <summary>The world point at the centre of grid cell x, y.</summary>
-    public static string Cell(int x, int y) => At(new Vector2(-8.275f + 1.5f * x, 4.5f - 1.5f * y));
+    public static string Cell(int x, int y) => At(CellPoint(x, y));
+
+    static Vector2 CellPoint(int x, int y) => new Vector2(-8.275f + 1.5f * x, 4.5f - 1.5f * y);
 
     public static string At(Vector2 p) => string.Format(CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
 
@@ -75,7 +77,7 @@ public sealed class Game
         Assert.True(AimAt(turning, mirrors.Length + 1, end, () => Beam.CanFinishLevel() && BeamPoints.Length == mirrors.Length + 2), "the beam never reached the end");
     }
 
-    public bool AimAt(string turning, int k, (int x, int y) cell) => AimAt(turning, k, Parse(Cell(cell.x, cell.y)));
+    public bool AimAt(string turning, int k, (int x, int y) cell) => AimAt(turning, k, CellPoint(cell.x, cell.y));
 
     /// <summary>Turns the statue at turning, the short way round, until the beam's k-th stretch
     /// points at target (or until done).</summary>
@@ -97,12 +99,6 @@ public sealed class Game
         Vector2 dir = (b - a).normalized, toTarget = target - a;
         float along = Vector2.Dot(toTarget, dir);
         return along > 0 && (toTarget - dir * along).magnitude < 0.3f;
-    }
-
-    static Vector2 Parse(string at)
-    {
-        string[] xy = at.Split(' ');
-        return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
     }
 
     /// <summary>From the title: adventure, a stage, the entry-th level's play button.</summary>

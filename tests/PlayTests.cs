@@ -16,7 +16,7 @@ public class PlayTests
         game.PlayStageLevel("Entrance", 1);
         SpriteRenderer[] tiles = Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == "Tile(Clone)").ToArray();
         Assert.Equal(81, tiles.Length);
-        Assert.Equal(new[] { 0, 90, 180, 270 }, tiles.Select(t => Mathf.RoundToInt(t.transform.eulerAngles.z)).Distinct().OrderBy(a => a));
+        Assert.Equal(new[] { 0, 90, 180, 270 }, tiles.Select(t => (int)System.Math.Round(t.transform.eulerAngles.z)).Distinct().OrderBy(a => a));
         Assert.True(new Vector3(-6.775f, 3, 0) == GameObject.FindGameObjectWithTag("Begin").transform.position);
         Assert.Equal("0/1", Game.Get<Text>("MirrorsUsedText").text);
         float orb = Angle(Game.Find("Orb"));
@@ -127,7 +127,7 @@ public class PlayTests
     {
         Game game = new Game();
         game.PlayStageLevel("Treasury", 1);
-        MummyMoveScript mummy = Object.FindObjectOfType<MummyMoveScript>();
+        MummyMoveScript mummy = Object.FindObjectsOfType<MummyMoveScript>().Single();
         for (int i = 0; i < 700 && !mummy.enabled; i++) game.Do("frames 1");
         Assert.True(mummy.enabled);
         game.Do("frames 1");

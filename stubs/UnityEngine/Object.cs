@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public int GetInstanceID() => id;
-
         static bool IsNull(Object o) => o is null || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -50,9 +48,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => Host.Instantiate(original, position, rotation);
 
-        public static T FindObjectOfType<T>() where T : Object
-            => FindObjectsOfType<T>().FirstOrDefault();
-
         public static T[] FindObjectsOfType<T>() where T : Object
             => Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
@@ -82,8 +77,6 @@ namespace UnityEngine
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public bool CompareTag(string t) => tag == t;
-
         public void SetActive(bool value)
         {
             if (activeSelfValue == value) return;
@@ -107,8 +100,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
         {
@@ -146,10 +137,8 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-        public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
@@ -215,7 +204,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotation.EulerAngles(); set => localRotation = Quaternion.Euler(value); }
         public Vector3 eulerAngles { get => rotation.EulerAngles(); set => rotation = Quaternion.Euler(value); }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 lossyScale
         {

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => FrameTime * timeScale;
-        public static float unscaledDeltaTime => FrameTime;
-        public static float time => (float)exactTime;
         public static int frameCount { get; private set; }
         internal static double exactTime { get; private set; }
 
@@ -182,12 +180,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, JsonSerializer.SerializeToElement(value));
 
         public static void SetString(string key, string value) => Set(key, JsonSerializer.SerializeToElement(value));
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         static void Set(string key, JsonElement value)
         {

@@ -7,9 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public abstract class UnityEventBase
     {
         sealed class PersistentCall
@@ -50,43 +47,18 @@ namespace UnityEngine.Events
                 method = c.method,
                 argument = c.argument
             }).ToList();
-            copy.CloneListeners();
             return copy;
         }
-
-        protected abstract void CloneListeners();
     }
 
     public class UnityEvent : UnityEventBase
     {
-        List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public void Invoke()
-        {
-            InvokePersistent(null);
-            foreach (UnityAction a in listeners.ToList()) a();
-        }
-
-        protected override void CloneListeners() => listeners = listeners.ToList();
+        public void Invoke() => InvokePersistent(null);
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(arg0);
-            foreach (UnityAction<T0> a in listeners.ToList()) a(arg0);
-        }
-
-        protected override void CloneListeners() => listeners = listeners.ToList();
+        public void Invoke(T0 arg0) => InvokePersistent(arg0);
     }
 }
 
