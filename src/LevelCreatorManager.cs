@@ -77,7 +77,9 @@ public class LevelCreatorManager : MonoBehaviour
                 // cursor.
                 RaycastHit2D hit2D = Physics2D.Raycast(worldPoint, Vector2.zero);
 
-                if (hit2D.collider && hit2D.collider.tag == "Selector")
+                // In blank-tile mode the selected prefab is the selector itself, so an empty cell
+                // takes nothing.
+                if (hit2D.collider && hit2D.collider.tag == "Selector" && selected != selector)
                 {
                     Vector2 screenWorldPoint = hit2D.collider.gameObject.transform.position;
                     int x = 0;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Waits a random delay, turns the mummy upright, walks it down one unit, then hands control over
@@ -25,9 +26,9 @@ public class MummySpawnScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // In level-creation mode the spawner stays idle, and the game manager is not told a mummy
-        // exists.
-        if(GameObject.Find("ModeManager").GetComponent<ModeSelectionScript>().GetMode() != "createLevel")
+        // In the level creator (creating or editing a level) the spawner stays idle, and the game
+        // manager is not told a mummy exists.
+        if(SceneManager.GetActiveScene().name != "LevelCreator")
         {
             rotatingMummy = false;
 
@@ -42,7 +43,7 @@ public class MummySpawnScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     { 
-        if (GameObject.Find("ModeManager").GetComponent<ModeSelectionScript>().GetMode() != "createLevel")
+        if (SceneManager.GetActiveScene().name != "LevelCreator")
         {
             /******************************* Spawn Delay *********************************/
 

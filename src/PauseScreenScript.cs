@@ -17,6 +17,8 @@ public class PauseScreenScript : MonoBehaviour
     // The current stage is cleared, as the stage selection's back button does, so that a user level
     // picked later is not looked for in this stage only.
     GameObject.Find("AudioManager").GetComponent<LevelManager>().currentStage = null;
+    // A running timed game ends here, as the end screen ends it, so its clock is not carried on.
+    Destroy(GameObject.Find("TimeManager"));
     SceneManager.LoadScene("TitleScreen");
   }
 

@@ -20,17 +20,21 @@ public class CreatorTests
         Assert.Single(Object.FindObjectsOfType<MummySpawnScript>());
         Assert.Single(GameObject.FindGameObjectsWithTag("Cursed"));
         Assert.Single(GameObject.FindObjectsOfType<PositionScript>(), p => p.name == "Pillar(Clone)");
-        game.Do("press BlankTileButton", "press PanelToggle", $"click {Game.Cell(4, 6)}", "frames 1", "press PanelToggle");
+        game.Do("press BlankTileButton", "press PanelToggle", $"click {Game.Cell(4, 6)}", "frames 1", $"click {Game.Cell(4, 6)}", "press PanelToggle");
         Assert.Empty(GameObject.FindObjectsOfType<PositionScript>().Where(p => p.name == "Pillar(Clone)"));
+        Assert.Equal(84 - 7, GameObject.FindGameObjectsWithTag("Selector").Length);
         Assert.True(Game.Get<Button>("SaveButton").interactable);
 
-        game.Do("press TestButton");
+        // The mummy stays idle in the creator, also in the frame in which Test leaves it.
+        string said = game.Do("press TestButton");
         Assert.Equal("testLevel", Game.Get<ModeSelectionScript>("ModeManager").GetMode());
         Assert.Equal("Crypt", Game.Get<GameManagerScript>("GameManager").GetCurrentLevelName());
         Assert.Equal(2, Game.Get<GameManagerScript>("GameManager").GetMirrorCount() - 1);
         game.Do("press RestartButton");
         Assert.Equal("Crypt", Game.Get<GameManagerScript>("GameManager").GetCurrentLevelName());
-        game.Do("press EditButton");
+        said += game.Do("press EditButton", "wait 1");
+        Assert.DoesNotContain("Exception", said);
+        Assert.Equal(-4.5f, Object.FindObjectsOfType<MummySpawnScript>().Single().transform.position.y);
         Assert.Equal(7, Object.FindObjectsOfType<PositionScript>().Count(p => p.tag != "Selector"));
         Assert.Equal(84 - 7, GameObject.FindGameObjectsWithTag("Selector").Length);
         game.Do("press MainMenuButton");

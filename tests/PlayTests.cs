@@ -197,13 +197,7 @@ public class PlayTests
     public void Job12_TimedModeAddsBonusTimeForEachTombAndEndsWithTheCount()
     {
         Game game = new Game();
-        // A seed that makes the first random level stage 1's first.
-        for (int seed = 1; seed == 1 || Game.Get<GameManagerScript>("GameManager").GetCurrentLevelName() != "1" || Game.Get<GameManagerScript>("GameManager").GetCurrentStage() != 0; seed++)
-        {
-            game.Do("scene TitleScreen");
-            Random.InitState(seed);
-            game.Do("press TimeAttack");
-        }
+        StartTimedOnStage1Level1(game);
         game.Do("wait 1.5");
         Assert.Equal("58", Game.Get<Text>("TimeRemainingText").text);
         GameManagerScript manager = Game.Get<GameManagerScript>("GameManager");
@@ -217,13 +211,29 @@ public class PlayTests
         Assert.Equal(1, time.GetTombCount());
         Assert.Contains("Stat_TimedModeLevels is now 1", said);
         Assert.NotNull(Game.Find("TimedModeUI(Clone)"));
+        // The pause screen's main menu ends the run's clock, as the end screen does.
+        game.Do("press PauseButton", "press MainMenuButton");
+        Assert.Null(Game.Find("TimeManager"));
 
-        game.Do("wait 120");
+        StartTimedOnStage1Level1(game);
+        game.Solve((6, 1));
+        game.Do("click 9.35 0", "wait 120");
         Assert.Equal("1", Game.Get<Text>("TombText").text);
         Assert.Null(Game.Find("TimeManager"));
         game.Do("press ReplayButton", "wait 0.5");
         Assert.Equal("59", Game.Get<Text>("TimeRemainingText").text);
         Assert.Equal(0, Game.Get<TimeManagerScript>("TimeManager").GetTombCount());
+    }
+
+    /// <summary>Starts timed mode with a seed that makes the first random level stage 1's first.</summary>
+    static void StartTimedOnStage1Level1(Game game)
+    {
+        for (int seed = 1; seed == 1 || Game.Get<GameManagerScript>("GameManager").GetCurrentLevelName() != "1" || Game.Get<GameManagerScript>("GameManager").GetCurrentStage() != 0; seed++)
+        {
+            game.Do("scene TitleScreen");
+            Random.InitState(seed);
+            game.Do("press TimeAttack");
+        }
     }
 
     [Fact]
