@@ -54,6 +54,7 @@ public sealed class Player
                 case "frames": Frames(int.Parse(words[1])); break;
                 case "wait": Frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 60)); break;
                 case "press": Press(words); break;
+                case "hover": Hover(rest); break;
                 case "type": Find(words[1]).GetComponent<Text>().text = string.Join(" ", words.Skip(2)); break;
                 case "pick": Pick(string.Join(" ", words.Skip(1).Take(words.Length - 2)), int.Parse(words.Last())); break;
                 case "click": Mouse(words, 1); break;
@@ -111,13 +112,30 @@ public sealed class Player
         int nameWords = words.Length - 1;
         if (words.Length > 2 && int.TryParse(words.Last(), out int n)) { index = n; nameWords--; }
         string name = string.Join(" ", words.Skip(1).Take(nameWords));
-        GameObject go = Host.SceneObjects().Where(g => g.activeInHierarchy && g.name == name && g.GetComponent<Button>() != null && Clickable(g))
-            .Skip(index - 1).FirstOrDefault();
-        if (go == null) { output.WriteLine($"No active button named '{name}'"); return; }
+        GameObject go = ActiveButton(name, index);
+        if (go == null) return;
         Button button = go.GetComponent<Button>();
         if (!button.interactable) { output.WriteLine($"'{name}' is not interactable"); return; }
         EventSystem.current.SetSelectedGameObject(go);
         button.onClick.Invoke();
+        Frames(1);
+    }
+
+    /// <summary>The N-th (1-based) active button of that name, or null, said so.</summary>
+    GameObject ActiveButton(string name, int index)
+    {
+        GameObject go = Host.SceneObjects().Where(g => g.activeInHierarchy && g.name == name && g.GetComponent<Button>() != null && Clickable(g))
+            .Skip(index - 1).FirstOrDefault();
+        if (go == null) output.WriteLine($"No active button named '{name}'");
+        return go;
+    }
+
+    /// <summary>hover NAME: the pointer enters the active button NAME, as the scene's event trigger wires it, then a frame.</summary>
+    void Hover(string name)
+    {
+        GameObject go = ActiveButton(name, 1);
+        if (go == null) return;
+        go.GetComponent<EventTrigger>()?.pointerEnter.Invoke();
         Frames(1);
     }
 

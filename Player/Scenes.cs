@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SunCubeStudio.Localization;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -430,7 +431,9 @@ public static class Scenes
         for (int i = 0; i < buttons.Length; i++)
         {
             GameObject button = Button(buttons[i][0], menu.transform, title, buttons[i][1]);
-            Add<ButtonHoverScript>(button).mouseHoverSFX = Clip("Hover");
+            ButtonHoverScript hover = Add<ButtonHoverScript>(button);
+            hover.mouseHoverSFX = Clip("Hover");
+            Add<EventTrigger>(button).pointerEnter.AddPersistentListener(hover, "PlayHoverSound");
             if (i >= 6) continue;
             Text text = Add<Text>(button);
             text.text = buttons[i][0];

@@ -15,11 +15,13 @@ public sealed class Game
     readonly StringWriter output = new StringWriter();
     public readonly Player Player;
     public readonly string DataPath;
+    readonly bool mobile;
 
     public Game(bool mobile = false, bool editor = false, string dataPath = null)
     {
         DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
         Application.persistentDataPath = DataPath;
+        this.mobile = mobile;
         Player = new Player(mobile, editor, output);
     }
 
@@ -47,7 +49,6 @@ public sealed class Game
     /// <summary>The drawn beam's corner points: the emitter, then each point where it met something.</summary>
     public static Vector3[] BeamPoints => VectorLine.Lines.Last(l => l.name == "Line").points3.Where((p, i) => i == 0 || i % 2 == 1).ToArray();
 
-    /// <summary>Holds a mouse button on a statue a few frames at a time until done() holds.</summary>
     /// <summary>Holds a mouse button on a statue a few frames at a time until done() holds; like a
     /// careful player it clicks (resets) each ice trap that the beam is not on, before it fires.</summary>
     public bool TurnUntil(string at, Func<bool> done, int framesPerHold = 2, int button = 0)
@@ -122,13 +123,13 @@ public sealed class Game
         levels.currentStage = null;
     }
 
-    /// <summary>In the level creator: names a new level and places each (button, cell), then
-    /// closes the panel so that the level is checked.</summary>
+    /// <summary>In the level creator: names a new level and places each (button, cell) with a
+    /// click, or a tap on a phone, then closes the panel so that the level is checked.</summary>
     public string Create(string name, params (string button, int x, int y)[] objects)
     {
         string said = Do("scene TitleScreen", "press LevelCreator", "type NameText " + name, "press NameButton");
         foreach ((string button, int x, int y) in objects)
-            said += Do("press " + button, "press PanelToggle", $"click {Cell(x, y)}", "press PanelToggle");
+            said += Do("press " + button, "press PanelToggle", mobile ? $"touch {Cell(x, y)} 1" : $"click {Cell(x, y)}", "press PanelToggle");
         return said;
     }
 

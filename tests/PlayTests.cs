@@ -91,6 +91,17 @@ public class PlayTests
     }
 
     [Fact]
+    public void Job9_OnMobileATapOnTheDoorFinishesASolvedLevel()
+    {
+        Game game = new Game(mobile: true);
+        game.PlayStageLevel("Entrance", 1);
+        game.Do("wait 1.1", "press ContinueTutorial", "wait 0.6", "press CloseTutorial");
+        game.Solve((6, 1));
+        game.Do("touch 9.35 0 1", "wait 6");
+        Assert.NotNull(Game.Find("CompletedLevelUI"));
+    }
+
+    [Fact]
     public void Job10_CursedMirrorsTurnWithATurnedMirror()
     {
         Game game = new Game();

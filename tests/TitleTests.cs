@@ -141,12 +141,9 @@ public class TitleTests
         Assert.Equal(ring + 5, Game.Find("Ring").transform.eulerAngles.z, 2);
         Assert.Equal(sun + 2, Game.Find("Sunburst").transform.eulerAngles.z, 2);
 
-        AudioSource audio = Game.Get<AudioSource>("AudioManager");
-        Game.Get<ButtonHoverScript>("Adventure").PlayHoverSound();
-        Assert.Equal(1, audio.oneShotsPlayed);
+        Assert.Contains("Sound: Hover", game.Do("hover Adventure"));
         game.Do("press Options", "press SoundButton", "press CloseOptions");
-        Game.Get<ButtonHoverScript>("Adventure").PlayHoverSound();
-        Assert.Equal(1, audio.oneShotsPlayed);
+        Assert.DoesNotContain("Sound:", game.Do("hover Adventure"));
 
         Assert.Contains("OpenURL: https://twitter.com/evritorint", game.Do("press Twitter"));
         Assert.False(game.Player.Run("press Exit"));

@@ -56,12 +56,10 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
 
-        /// <summary>Stand-in only: the one-shot clips played, so that a host can tell that a sound went off.</summary>
-        public int oneShotsPlayed { get; private set; }
-
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip oneShot) => oneShotsPlayed++;
+        /// <summary>Nothing is heard; the clip's name is printed instead.</summary>
+        public void PlayOneShot(AudioClip oneShot) => Debug.Log("Sound: " + oneShot?.name);
     }
 
     public class ParticleSystem : Component

@@ -67,6 +67,12 @@ namespace UnityEngine
             buttons[0] = left;
             buttons[1] = right;
             touches = frameTouches ?? new Touch[0];
+            // As the engine does, one finger is also the left button at its point, down until lifted.
+            if (touches.Length == 1)
+            {
+                mousePosition = touches[0].position;
+                buttons[0] = touches[0].phase != TouchPhase.Ended && touches[0].phase != TouchPhase.Canceled;
+            }
         }
 
         internal static void EndFrame() => Array.Copy(buttons, previous, buttons.Length);

@@ -1,5 +1,5 @@
 // Stand-in for the engine's UI, events and event system (not the engine): Text, Image, Button,
-// Dropdown and UnityEvent, holding their state; nothing is drawn.
+// Dropdown, UnityEvent and EventTrigger, holding their state; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,6 +64,12 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
+    /// <summary>The calls a scene wires to the pointer entering an object; the host raises them.</summary>
+    public class EventTrigger : MonoBehaviour
+    {
+        public Events.UnityEvent pointerEnter { get; set; } = new Events.UnityEvent();
+    }
+
     public class EventSystem
     {
         public static EventSystem current { get; } = new EventSystem();
