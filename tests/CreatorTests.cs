@@ -21,7 +21,7 @@ public class CreatorTests
         Assert.Single(GameObject.FindGameObjectsWithTag("Cursed"));
         Assert.Single(GameObject.FindObjectsOfType<PositionScript>(), p => p.name == "Pillar(Clone)");
         game.Do("press BlankTileButton", "press PanelToggle", $"click {Game.Cell(4, 6)}", "frames 1", $"click {Game.Cell(4, 6)}", "press PanelToggle");
-        Assert.Empty(GameObject.FindObjectsOfType<PositionScript>().Where(p => p.name == "Pillar(Clone)"));
+        Assert.DoesNotContain(GameObject.FindObjectsOfType<PositionScript>(), p => p.name == "Pillar(Clone)");
         Assert.Equal(84 - 7, GameObject.FindGameObjectsWithTag("Selector").Length);
         Assert.True(Game.Get<Button>("SaveButton").interactable);
 
