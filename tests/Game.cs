@@ -15,13 +15,11 @@ public sealed class Game
     readonly StringWriter output = new StringWriter();
     public readonly Player Player;
     public readonly string DataPath;
-    readonly bool mobile;
 
     public Game(bool mobile = false, bool editor = false, string dataPath = null)
     {
         DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
         Application.persistentDataPath = DataPath;
-        this.mobile = mobile;
         Player = new Player(mobile, editor, output);
     }
 
@@ -129,7 +127,7 @@ public sealed class Game
     {
         string said = Do("scene TitleScreen", "press LevelCreator", "type NameText " + name, "press NameButton");
         foreach ((string button, int x, int y) in objects)
-            said += Do("press " + button, "press PanelToggle", mobile ? $"touch {Cell(x, y)} 1" : $"click {Cell(x, y)}", "press PanelToggle");
+            said += Do("press " + button, "press PanelToggle", Application.isMobilePlatform ? $"touch {Cell(x, y)} 1" : $"click {Cell(x, y)}", "press PanelToggle");
         return said;
     }
 
