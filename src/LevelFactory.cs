@@ -1,6 +1,7 @@
 using System.IO;
 using System;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -120,8 +121,8 @@ public class LevelFactory
 
         // Add type handling information so when the Json is deserialized,
         // the derived classes that derive from PersistantObject will be  
-        // instantiated as expected.
-        JsonSerializerSettings settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All};
+        // instantiated as expected; the binder lets the file name only the level's own types.
+        JsonSerializerSettings settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All, SerializationBinder = new LevelTypesBinder() };
 
         // Level
         level = JsonConvert.DeserializeObject<Level>(levelData.LevelText, settings);
@@ -137,6 +138,22 @@ public class LevelFactory
         }
 
         return level;
+    }
+
+
+    // Binds only the types that a level file holds, so that a file on disk cannot have any other type made.
+    class LevelTypesBinder : DefaultSerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = base.BindToType(assemblyName, typeName);
+            if (typeof(PersistentObject).IsAssignableFrom(type) || type == typeof(Level) || type == typeof(LevelUserData)
+                || type == typeof(List<PersistentObject>) || type == typeof(Quaternion))
+            {
+                return type;
+            }
+            throw new JsonSerializationException("A level file may not name the type " + typeName + ".");
+        }
     }
 
 
