@@ -177,6 +177,8 @@ public class LevelFactory
             savePath = fileHandler.GetUserLevelsPath();
         }
 
+        Directory.CreateDirectory(savePath);
+
         if (level.fileName.Length == 0)
         {
             // Levels are named differently for built-in levels vs user-created levels to avoid having to read all 
@@ -193,8 +195,6 @@ public class LevelFactory
                 level.fileName = string.Format("Level{0}", DateTime.Now.ToString("MMddyyyyHHmmss"));
             }
         }
-
-        Directory.CreateDirectory(savePath);
 
         savePath = Path.Combine(savePath, level.fileName);
 
