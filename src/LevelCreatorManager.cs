@@ -272,14 +272,15 @@ public class LevelCreatorManager : MonoBehaviour
         {
             ClearLevel();
             level.Clear();
-            // The cleared level object is replaced by the stored one; on a null result the grid
-            // stays empty.
-            level = GameObject.Find("AudioManager").GetComponent<LevelManager>().GetLevel(levelName);
-            if (level == null)
+            // The cleared level object is replaced by the stored one; on a null result it is kept
+            // and the grid stays empty.
+            Level storedLevel = GameObject.Find("AudioManager").GetComponent<LevelManager>().GetLevel(levelName);
+            if (storedLevel == null)
             {
                 print("cannot find level in level creator");
                 return;
             }
+            level = storedLevel;
             for (int i = 0; i < level.persistentObjects.Count; i++)
             {
                 int x = level.persistentObjects[i].x;

@@ -81,6 +81,13 @@ public class MenuTests
         Assert.Null(Game.Find("NameWindow"));
         game.Do("press MainMenuButton", "press PlayLevels", "press BackButton");
         Assert.Equal("TitleScreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        // Back from the level browser keeps the stage, where the creator cannot find the level to
+        // edit: its grid stays empty and a tile still goes on it.
+        game.PlayStageLevel("Entrance", 1);
+        game.Do("scene LevelSelection", "press BackButton", "press PlayLevels", "press EditButton");
+        Assert.DoesNotContain("Exception", game.Do("press PanelToggle", "press PillarButton", "press PanelToggle", "click " + Game.Cell(2, 2)));
+        Assert.NotNull(Game.Find("Pillar(Clone)"));
     }
 
     [Fact]
