@@ -103,6 +103,8 @@ public class MirrorReflectionScript : MonoBehaviour
         reflections.Clear();
 
         lastMirrorHit = string.Empty;
+        lastMirrorGo = null;
+        hittingEnd = false;
 
         // reset reflection counter
         nHits = 0;
@@ -201,16 +203,16 @@ public class MirrorReflectionScript : MonoBehaviour
                     // finish positional array with the last position, that we never reflected
                     points.Add(reflection.point);
 
-                    // Set on every cast that hits something; when nothing is hit it keeps its old
-                    // value.
+                    // Set when the beam stops on something; it stays false when nothing is hit or the
+                    // bounce cap ends the loop.
                     hittingEnd = reflection.collider.gameObject.tag == "End";
 
 
                     //Position Check
                     if (reflection.collider.gameObject.tag == "IceTrap")
                     {
-                        // Passes the last mirror hit, which may be from an earlier frame or null;
-                        // the trap does nothing with null.
+                        // Passes the last mirror hit this frame, or null when the beam came straight
+                        // from the emitter; the trap does nothing with null.
                         reflection.transform.gameObject.GetComponent<IceTrapScript>().RotateToFace(lastMirrorGo);
                     }
 
