@@ -1,5 +1,6 @@
 // Stand-in for the Vectrosity line-drawing package (not the package): a renderer, so nothing is
-// drawn. It keeps the points of each line that is not destroyed, so that a host can print them.
+// drawn. It keeps the points of each line that is not destroyed (a ray goes after its time), so that
+// a host can print them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,6 +19,7 @@ namespace Vectrosity
         public float lineWidth { get; }
         public Material material { get; set; }
         public Color32 color { get; set; }
+        int lastFrame = int.MaxValue;
 
         public VectorLine(string name, List<Vector3> points, Texture texture, float width)
         {
@@ -26,14 +28,17 @@ namespace Vectrosity
             this.texture = texture;
             lineWidth = width;
             color = Color.white;
+            lines.RemoveAll(l => l.lastFrame < Time.frameCount);
             lines.Add(this);
         }
 
-        /// <summary>A line of two points, from origin along direction.</summary>
+        /// <summary>A line of two points, from origin along direction, that is gone once time seconds
+        /// have passed.</summary>
         public static VectorLine SetRay(Color color, float time, Vector3 origin, Vector3 direction)
         {
             VectorLine ray = new VectorLine("Ray", new List<Vector3> { origin, origin + direction }, null, 1f);
             ray.color = color;
+            ray.lastFrame = Time.frameCount + (int)System.Math.Ceiling(time / Time.FrameTime);
             return ray;
         }
 
