@@ -123,7 +123,7 @@ public class AudioSettingsScript : MonoBehaviour
         //convert the string array into a color, notice that only 4 pieces so skips the spacebar bit
         for (int i = 0; i < 4; i++)
         {
-            ColourAsColour[i] = (float)System.Convert.ToDouble(colArray[i]);
+            ColourAsColour[i] = (float)System.Convert.ToDouble(colArray[i], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         SetLightColour(ColourAsColour);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -100,6 +101,19 @@ public class TitleTests
         Assert.Equal(Color.red, Game.Get<AudioSettingsScript>("AudioManager").GetLightColour());
         next.PlayStageLevel("Entrance", 1);
         Assert.Equal(Color.red, (Color)Vectrosity.VectorLine.Lines.Last(l => l.name == "Line").color);
+
+        // A player whose culture writes decimals with a comma gets the same colour back.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            new Game(dataPath: game.DataPath).Do("scene TitleScreen");
+            Assert.Equal(Color.red, Game.Get<AudioSettingsScript>("AudioManager").GetLightColour());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
