@@ -42,8 +42,7 @@ public class IceShardScript : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        // Only these three root tags are handled, so the later Wall branch inside this block never
-        // runs.
+        // Statues, cursed mirrors and mummies are frozen; a wall only stops the shard.
         if (col.transform.root.tag == "Statue" || col.transform.root.tag == "Cursed" || col.transform.root.tag == "Mummy")
         {
             var iceBlock = Instantiate(iceBlockGO, col.transform.root.position, Quaternion.Euler(Vector3.forward * Random.Range(0, 360)));
@@ -68,10 +67,6 @@ public class IceShardScript : MonoBehaviour
             {
                 col.transform.root.GetComponent<MummyMoveScript>().Freeze();
             }
-            if(col.transform.root.tag == "Wall")
-            {
-                Destroy(gameObject); //This way we stop "continuing" the ice shard into walls and our entire level (because of inevitable wrapping)
-            }
             //Set hindered mirrors for timed mode's light (not Mummy's) to use when checking achievements.
             if (col.transform.root.tag != "Mummy" && col.transform.root.tag != "Wall")
             {
@@ -79,6 +74,10 @@ public class IceShardScript : MonoBehaviour
             }
             // The shard is used up on its first valid hit.
             Destroy(gameObject);
+        }
+        else if(col.transform.root.tag == "Wall")
+        {
+            Destroy(gameObject); //This way we stop "continuing" the ice shard into walls and our entire level (because of inevitable wrapping)
         }
     }
 
