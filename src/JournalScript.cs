@@ -38,6 +38,7 @@ public class JournalScript : MonoBehaviour
         if (currentPage == 0)
         {
             backPage.SetActive(false);
+            nextPage.SetActive(true);
             leftPage.SetActive(false);
             // Every page is hidden before the index changes, so only the current pair is active.
             rightPages[0].SetActive(true);

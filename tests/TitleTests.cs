@@ -135,6 +135,17 @@ public class TitleTests
         Assert.NotNull(Game.Find("NextPageButton"));
         game.Do("press CloseJournal");
         Assert.Null(Game.Find("Journal(Clone)"));
+
+        // A journal of two right pages: back from the last page shows next again.
+        game.Do("press Journal");
+        JournalScript journal = Game.Get<JournalScript>("Journal(Clone)");
+        journal.rightPages = journal.rightPages.Take(2).ToArray();
+        journal.leftPages = journal.leftPages.Take(1).ToArray();
+        game.Do("press NextPageButton");
+        Assert.Null(Game.Find("NextPageButton"));
+        game.Do("press BackPageButton");
+        Assert.NotNull(Game.Find("RightPage0"));
+        Assert.NotNull(Game.Find("NextPageButton"));
     }
 
     [Fact]
