@@ -15,12 +15,13 @@ public class RotatingRings : MonoBehaviour
         //Rotation
         if(clockwise)
         {
-            // Vector3.back flips the rotation axis, which turns the other way at the same speed.
-            transform.Rotate(Vector3.forward * speed);
+            // A positive turn about Vector3.forward is counterclockwise on screen, so Vector3.back
+            // turns clockwise at the same speed.
+            transform.Rotate(Vector3.back * speed);
         }
         else
         {
-            transform.Rotate(Vector3.back * speed);
+            transform.Rotate(Vector3.forward * speed);
         }
     }
 }

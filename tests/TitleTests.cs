@@ -163,7 +163,7 @@ public class TitleTests
 
         float ring = Game.Find("Ring").transform.eulerAngles.z, sun = Game.Find("Sunburst").transform.eulerAngles.z;
         game.Do("frames 10");
-        Assert.Equal(ring + 5, Game.Find("Ring").transform.eulerAngles.z, 2);
+        Assert.Equal((ring + 355) % 360, Game.Find("Ring").transform.eulerAngles.z, 2);
         Assert.Equal(sun + 2, Game.Find("Sunburst").transform.eulerAngles.z, 2);
 
         Assert.Contains("Sound: Hover", game.Do("hover Adventure"));
