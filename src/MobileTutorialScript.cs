@@ -33,20 +33,21 @@ public class MobileTutorialScript : MonoBehaviour
                 {
                     StartTutorial(1);
                 }
-
-                if(gms.GetCurrentStage() + 1 == 3 && gms.GetCurrentLevelName() == "1")
+                else if(gms.GetCurrentStage() + 1 == 3 && gms.GetCurrentLevelName() == "1")
                 {
                     StartTutorial(2);
                 }
-
-                if (gms.GetCurrentStage() + 1 == 4 && gms.GetCurrentLevelName() == "1")
+                else if (gms.GetCurrentStage() + 1 == 4 && gms.GetCurrentLevelName() == "1")
                 {
                     StartTutorial(3);
                 }
-
-                if (gms.GetCurrentStage() + 1 == 5 && gms.GetCurrentLevelName() == "1")
+                else if (gms.GetCurrentStage() + 1 == 5 && gms.GetCurrentLevelName() == "1")
                 {
                     StartTutorial(4);
+                }
+                else
+                {
+                    Destroy(gameObject);
                 }
             }
             else
