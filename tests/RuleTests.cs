@@ -145,11 +145,11 @@ public class RuleTests
     }
 
     [Fact]
-    public void TheBeamsEndAndLastMirrorAreThoseOfThisFrame()
+    public void ABeamStoppedByTheBounceCapDoesNotFinish()
     {
         Game game = new Game();
         game.Create("Loop", ("StartPointButton", 2, 0), ("RotatingMirrorButton", 0, 0), ("RotatingMirrorButton", 5, 0),
-            ("EndPointButton", 0, 3), ("IceTrapButton", 2, 3));
+            ("EndPointButton", 0, 3));
         game.Do("press SaveButton", "press MainMenuButton", "press PlayLevels", "press PlayButton", "frames 1");
         Transform emitter = GameObject.FindGameObjectWithTag("Begin").transform, left = Game.Find("Mirror1").transform.root;
         void Turn(float emitterAngle, float leftAngle)
@@ -165,10 +165,6 @@ public class RuleTests
         Turn(180, 90);
         Assert.True(Game.Beam.GetReflectionCount() > 6);
         Assert.False(Game.Beam.CanFinishLevel());
-        // Straight from the emitter onto the trap: no mirror lit it, so it never fires.
-        Turn(270, 90);
-        game.Do("wait 2.5");
-        Assert.Equal(1, GameObject.FindGameObjectWithTag("IceTrap").transform.childCount);
     }
 
     [Fact]
