@@ -151,18 +151,15 @@ public class RuleTests
         game.Create("Loop", ("StartPointButton", 2, 0), ("RotatingMirrorButton", 0, 0), ("RotatingMirrorButton", 5, 0),
             ("EndPointButton", 0, 3));
         game.Do("press SaveButton", "press MainMenuButton", "press PlayLevels", "press PlayButton", "frames 1");
-        Transform emitter = GameObject.FindGameObjectWithTag("Begin").transform, left = Game.Find("Mirror1").transform.root;
-        void Turn(float emitterAngle, float leftAngle)
-        {
-            emitter.rotation = Quaternion.Euler(0, 0, emitterAngle);
-            left.rotation = Quaternion.Euler(0, 0, leftAngle);
-            Game.Find("Mirror2").transform.root.rotation = Quaternion.Euler(0, 0, 90);
-            game.Do("frames 1");
-        }
-        Turn(180, 45);
+        GameObject.FindGameObjectWithTag("Begin").transform.rotation = Quaternion.Euler(0, 0, 180);
+        Game.Find("Mirror2").transform.root.rotation = Quaternion.Euler(0, 0, 90);
+        Transform left = Game.Find("Mirror1").transform.root;
+        left.rotation = Quaternion.Euler(0, 0, 45);
+        game.Do("frames 1");
         Assert.True(Game.Beam.CanFinishLevel());
         // Bounced between the two mirrors until the cap, the beam no longer reaches the end.
-        Turn(180, 90);
+        left.rotation = Quaternion.Euler(0, 0, 90);
+        game.Do("frames 1");
         Assert.True(Game.Beam.GetReflectionCount() > 6);
         Assert.False(Game.Beam.CanFinishLevel());
     }
