@@ -111,7 +111,7 @@ public class AudioSettingsScript : MonoBehaviour
     public void GetPlayersColour()
     {
         //Get the colour out of the string and split it up so we can put it in a color object
-        string col = (string)PlayerPrefs.GetString("LightColour");
+        string col = PlayerPrefs.GetString("LightColour");
 
         //remove the RGBA( and make into an array split up in the commas
         col = col.Replace("RGBA(", string.Empty);

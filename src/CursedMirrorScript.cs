@@ -92,7 +92,7 @@ public class CursedMirrorScript : MonoBehaviour, IInteractable
                 currentRotationSpeed = maxRotationSpeed;
             }
 
-            transform.root.Rotate(Vector3.forward * (float)direction * currentRotationSpeed);
+            transform.root.Rotate(Vector3.forward * direction * currentRotationSpeed);
             yield return new WaitForSeconds(0.01f);
         }
     }

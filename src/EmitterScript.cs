@@ -24,7 +24,7 @@ public class EmitterScript : MonoBehaviour, IInteractable
 			currentRotationSpeed = maxRotationSpeed;
 		}
 		
-		transform.root.Rotate(Vector3.forward * (float)direction * currentRotationSpeed);
+		transform.root.Rotate(Vector3.forward * direction * currentRotationSpeed);
 
 		if (GameObject.Find("AudioManager").GetComponent<AudioSettingsScript>().SoundEnabled)
 		{

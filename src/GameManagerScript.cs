@@ -396,7 +396,7 @@ public class GameManagerScript : MonoBehaviour
     {
         // A sound that is already playing is not replaced, so whichever grinding clip started
         // first keeps looping.
-        if (!SoundManager.GetComponent<AudioSource>().isPlaying)
+        if (!SoundManager.isPlaying)
         {
             SoundManager.clip = rotateStatueSFX;
             SoundManager.loop = true;
@@ -405,7 +405,7 @@ public class GameManagerScript : MonoBehaviour
     }
 	public void PlayEmitterGrindingSound()
     {
-        if (!SoundManager.GetComponent<AudioSource>().isPlaying)
+        if (!SoundManager.isPlaying)
         {
             SoundManager.clip = rotateEmitterSFX;
             SoundManager.loop = true;

@@ -78,7 +78,7 @@ public class IceTrapScript : MonoBehaviour
         {
             gameObject.transform.GetChild(0).GetComponent<IceShardScript>().FireIceShard(target);
             // Unparented after firing so the shard's flight no longer follows the trap's rotation.
-            gameObject.transform.GetChild(0).transform.SetParent(null);
+            gameObject.transform.GetChild(0).SetParent(null);
 
             if (GameObject.Find("AudioManager").GetComponent<AudioSettingsScript>().SoundEnabled)
             {

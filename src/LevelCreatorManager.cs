@@ -290,7 +290,7 @@ public class LevelCreatorManager : MonoBehaviour
                 // 12x7.
                 Vector2 pos = selectors[x, y].transform.position;
                 selectors[x, y].SetActive(false);
-                GameObject newPObj = Instantiate(level.persistentObjects[i].GetGameObject(), (Vector3) pos, level.persistentObjects[i].rotation);
+                GameObject newPObj = Instantiate(level.persistentObjects[i].GetGameObject(), pos, level.persistentObjects[i].rotation);
                 newPObj.GetComponent<PositionScript>().SetPosition(x, y);
 
                 // The single-instance objects are tracked again so that a later placement still

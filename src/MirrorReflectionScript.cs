@@ -33,7 +33,7 @@ public class MirrorReflectionScript : MonoBehaviour
     {
         // references
         goTransform = GetComponent<Transform>();
-        emitter = transform.Find("Emitter").transform;
+        emitter = transform.Find("Emitter");
         lastMirrorHit = string.Empty;
         lastMirrorGo = null;
         
