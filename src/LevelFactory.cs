@@ -230,8 +230,6 @@ public class LevelFactory
 
         savePath = Path.Combine(savePath, level.fileName);  // use existing level name!
 
-        JsonSerializerSettings settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All };
-
         // serialize data for level instance
         string jsonLevelUserData = JsonConvert.SerializeObject(level.levelUserData);
 

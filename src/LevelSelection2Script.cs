@@ -28,8 +28,7 @@ public class LevelSelection2Script : MonoBehaviour
 
     private void LoadLevels()
     {
-        List<Level> userLevels = new List<Level>();
-        userLevels = GameObject.Find("AudioManager").GetComponent<LevelManager>().userLevels;
+        List<Level> userLevels = GameObject.Find("AudioManager").GetComponent<LevelManager>().userLevels;
         // With no user levels, the "no levels" text stays visible.
         if (userLevels.Count != 0)
         {

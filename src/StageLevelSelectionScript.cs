@@ -23,7 +23,6 @@ public class StageLevelSelectionScript : MonoBehaviour
   private void OnEnable()
   {
     GameObject.Find("backStump").SetActive(false);
-    string level = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
     stageName = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
     GameObject.Find("StageName").GetComponent<Text>().text = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponent<StageButtonScript>().GetStageName();
     GameObject.Find("StageName").GetComponent<SunCubeStudio.Localization.UILocalization>().Key = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponent<StageButtonScript>().GetThisStageKey();
@@ -37,7 +36,7 @@ public class StageLevelSelectionScript : MonoBehaviour
     string s = stageName.ToUpper();
 
     Stage stage = null;
-    List<Level> levels = new List<Level>();
+    List<Level> levels;
     // OASIS lists the user-made levels and has no Stage object, so currentStage becomes null.
     if (s == "OASIS")
     {

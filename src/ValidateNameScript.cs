@@ -15,7 +15,6 @@ public class ValidateNameScript : MonoBehaviour
   // Start is called before the first frame update
   void Start()
   {
-    userLevels = new List<Level>();
     userLevels = GameObject.Find("AudioManager").GetComponent<LevelManager>().userLevels;
   }
 
