@@ -102,8 +102,8 @@ public class OptionsMenuScript : MonoBehaviour
     // number.
     string[] twoNumbers = resoDropdown.options[resoDropdown.value].text.Split('x');
     // Passing Screen.fullScreen keeps whatever window mode is current.
-    bool windowed = Screen.fullScreen;
-    Screen.SetResolution(int.Parse(twoNumbers[0]), int.Parse(twoNumbers[1]), windowed);
+    bool fullScreen = Screen.fullScreen;
+    Screen.SetResolution(int.Parse(twoNumbers[0]), int.Parse(twoNumbers[1]), fullScreen);
     PlayerPrefs.SetInt("SavedResolution", 0);
     // The title screen reads this string at startup and applies it again.
     PlayerPrefs.SetString("ScreenResolution", resoDropdown.options[resoDropdown.value].text);

@@ -38,8 +38,8 @@ public class TitleScreenScript : MonoBehaviour
       // Applies the saved "WxH" string from the options menu; a malformed value makes int.Parse
       // throw.
       string[] twoNumbers = PlayerPrefs.GetString("ScreenResolution").Split('x');
-      bool windowed = Screen.fullScreen;
-      Screen.SetResolution(int.Parse(twoNumbers[0]), int.Parse(twoNumbers[1]), windowed);
+      bool fullScreen = Screen.fullScreen;
+      Screen.SetResolution(int.Parse(twoNumbers[0]), int.Parse(twoNumbers[1]), fullScreen);
     }
     // The managers are created only once. When the title scene is loaded again, the persistent
     // copies found here stop new ones being made.
