@@ -225,23 +225,23 @@ public class GameManagerScript : MonoBehaviour
 
     private bool CheckIfLevelUnlocksNewStage()
     {
-        bool levelXUnlocksNewStage = false;
+        bool unlocksNewStage = false;
 
         int stagesUnlocked = GameObject.Find("AudioManager").GetComponent<LevelManager>().CheckStagesUnlocked();
-        int levelNum = GameObject.Find("AudioManager").GetComponent<LevelManager>().GetStageAsNumber(currentLevel.stageName);
+        int stageNumber = GameObject.Find("AudioManager").GetComponent<LevelManager>().GetStageAsNumber(currentLevel.stageName);
        
         // Once all 5 stages are unlocked no level can unlock another.
         if (stagesUnlocked != 5)
         {            
-            // unlocksNewStage will be true if the number of stagesUnlocked is 1 less than the level Number of the current level,
+            // unlocksNewStage will be true if the number of stagesUnlocked is 1 less than the stage number of the current level,
             // giving the player the right to access the previous stage in the menu, but not the level they just beat (allowing them to access the first level of the next stage)
-            if (stagesUnlocked == levelNum + 1 && currentLevel.isLastLevelInStage)
+            if (stagesUnlocked == stageNumber + 1 && currentLevel.isLastLevelInStage)
             {
-                levelXUnlocksNewStage = true;
+                unlocksNewStage = true;
             }
         }
 
-        return levelXUnlocksNewStage;
+        return unlocksNewStage;
     }
 
     public bool CompletionUnlocksNewStage()

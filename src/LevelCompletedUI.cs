@@ -40,9 +40,9 @@ public class LevelCompletedUI : MonoBehaviour
     /********************* Get The Next Level ********************/
     private void GetNextLevel()
     {
-        bool isNewStorLine = false;
-        bool isNewStage = false;
-        nextLevel = GameObject.Find("AudioManager").GetComponent<LevelManager>().GetNextLevel(ref isNewStorLine, ref isNewStage);
+        bool isFirst = false;
+        bool isLast = false;
+        nextLevel = GameObject.Find("AudioManager").GetComponent<LevelManager>().GetNextLevel(ref isFirst, ref isLast);
     }
     /*****************  END Get The Next Level  ********************/
 

@@ -49,11 +49,11 @@ public class LevelFactory
     {
 
         // had to adjust for x value to accommodate new sprites
-        for (int row = 0; row < positions.GetLength(0); row++)
+        for (int x = 0; x < positions.GetLength(0); x++)
         {
-            for (int col = 0; col < positions.GetLength(1); col++)
+            for (int y = 0; y < positions.GetLength(1); y++)
             {
-                positions[row, col] = new Vector3(-8.275f + TileWorldSize * row, 4.5f + (-1.0f ) * TileWorldSize * col, 0f);
+                positions[x, y] = new Vector3(-8.275f + TileWorldSize * x, 4.5f + (-1.0f ) * TileWorldSize * y, 0f);
             }
         }
     }

@@ -185,21 +185,21 @@ public class LevelManager : MonoBehaviour
         if (currentStage != null && currentStage.levels.Count == 0)
             return null;
 
-        List<Level> array = (currentStage == null) ? userLevels : currentStage.levels;
+        List<Level> levels = (currentStage == null) ? userLevels : currentStage.levels;
 
         // When the current level is missing from the list FindIndex gives -1, so the next index is
         // 0 and the first level is returned.
-        int current = array.FindIndex(l => l.name == currentLevel.name);
+        int current = levels.FindIndex(l => l.name == currentLevel.name);
         int nextLevelIndex = current + 1;
-        if (nextLevelIndex >= array.Count)
+        if (nextLevelIndex >= levels.Count)
         {
             Debug.LogWarning("No next level.");
             return null;
         }
 
         isFirst = (nextLevelIndex == 0);
-        isLast = (nextLevelIndex == array.Count - 1);
-        return array[nextLevelIndex];
+        isLast = (nextLevelIndex == levels.Count - 1);
+        return levels[nextLevelIndex];
     }
     public Level GetPreviousLevel(ref bool isFirst, ref bool isLast)
     {
@@ -209,11 +209,11 @@ public class LevelManager : MonoBehaviour
         if (currentStage != null && currentStage.levels.Count == 0)
             return null;
 
-        List<Level> array = (currentStage == null) ? userLevels : currentStage.levels;
+        List<Level> levels = (currentStage == null) ? userLevels : currentStage.levels;
 
         // When the current level is missing, current is -1 and the method returns null with the
         // "no previous" warning.
-        int current = array.FindIndex(l => l.name == currentLevel.name);
+        int current = levels.FindIndex(l => l.name == currentLevel.name);
         int previousLevelIndex = current - 1;
         if (previousLevelIndex < 0)
         {
@@ -222,8 +222,8 @@ public class LevelManager : MonoBehaviour
         }
 
         isFirst = (previousLevelIndex == 0);
-        isLast = (previousLevelIndex == array.Count - 1);
-        return array[previousLevelIndex];
+        isLast = (previousLevelIndex == levels.Count - 1);
+        return levels[previousLevelIndex];
     }
 
     /// <summary>
@@ -232,7 +232,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public int CheckStagesUnlocked()
     {
-        int storiesUnlocked = 1;
+        int stagesUnlocked = 1;
 
         for (int i = 0; i < stages.Count; i++)
         {
@@ -240,7 +240,7 @@ public class LevelManager : MonoBehaviour
             {
                 if (stages[i].levels[stages[i].levels.Count - 1].TrophiesAwarded != 0)
                 {
-                    storiesUnlocked++;
+                    stagesUnlocked++;
                 }
             }
             else
@@ -249,12 +249,12 @@ public class LevelManager : MonoBehaviour
             }
         }
 
-        if (storiesUnlocked > 5)
+        if (stagesUnlocked > 5)
         {
-            storiesUnlocked = 5; // Max 5 stages.
+            stagesUnlocked = 5; // Max 5 stages.
         }
 
-        return storiesUnlocked;
+        return stagesUnlocked;
     }
 
 
