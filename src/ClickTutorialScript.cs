@@ -19,7 +19,7 @@ public class ClickTutorialScript : MonoBehaviour
         else
         {
             // Determine if the player is on their first level and if they are playing a level.
-            if (gmScript.GetCurrentLevelType() && gmScript.GetMirrorCount() == 1 && ModeScript.GetMode() == "playLevel")
+            if (gmScript.IsCurrentLevelBuiltIn() && gmScript.GetMirrorCount() == 1 && ModeScript.GetMode() == "playLevel")
             {
                 gameObject.GetComponent<SpriteRenderer>().sprite = image1;
                 count = 1;    // start the count at 1 to start the hint

@@ -254,7 +254,7 @@ public class GameManagerScript : MonoBehaviour
         return GameObject.Find("AudioManager").GetComponent<LevelManager>().GetStageAsNumber(currentLevel.stageName);
     }
 
-    public bool GetCurrentLevelType()
+    public bool IsCurrentLevelBuiltIn()
     {
         return currentLevel.isBuiltInLevel;
     }

@@ -24,7 +24,7 @@ public class MobileTutorialScript : MonoBehaviour
         mms = GameObject.Find("ModeManager").GetComponent<ModeSelectionScript>();
         if (Application.isMobilePlatform)
         {
-            if (gms.GetCurrentLevelType() && mms.GetMode() == "playLevel")
+            if (gms.IsCurrentLevelBuiltIn() && mms.GetMode() == "playLevel")
             {
                 print(gms.GetCurrentStage());
                 print(gms.GetCurrentLevelName());
