@@ -3,11 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class RestartLevelScript : MonoBehaviour
 {
-  public RestartLevelScript()
-  {
-  }
-
-public void ClickedRestartButton()
+  public void ClickedRestartButton()
   {
     // The persistent ModeManager keeps the picked level across the reload, so the restarted scene
     // plays the same level.

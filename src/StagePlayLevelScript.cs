@@ -4,11 +4,7 @@ using UnityEngine.SceneManagement;
 
 public class StagePlayLevelScript : MonoBehaviour
 {
-  public StagePlayLevelScript()
-  {
-  }
-
-public void ClickedPlayLevel()
+  public void ClickedPlayLevel()
   {
     // The level is identified by the text in its sibling LevelName label, so that text must equal
     // the level name.

@@ -3,11 +3,6 @@ using UnityEngine.SceneManagement;
 
 public class TestLevelUIScript : MonoBehaviour
 {
-    public TestLevelUIScript()
-    {
-
-
-    }
     public void ClickedRestartLevel()
     {
         // Reloads GameScene with the level and mode already stored on ModeManager.
