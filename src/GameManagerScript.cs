@@ -233,7 +233,7 @@ public class GameManagerScript : MonoBehaviour
         // Once all 5 stages are unlocked no level can unlock another.
         if (stagesUnlocked != 5)
         {            
-            // unlocksNewStage will be true if the number of stagesUnlocked is 1 less than the stage number of the current level,
+            // unlocksNewStage will be true if the number of stagesUnlocked is 1 more than the zero-based stage number of the current level,
             // giving the player the right to access the previous stage in the menu, but not the level they just beat (allowing them to access the first level of the next stage)
             if (stagesUnlocked == stageNumber + 1 && currentLevel.isLastLevelInStage)
             {
